@@ -165,10 +165,11 @@ namespace BelneLia.Hydraulics.PluginsSupport
       // throws.
       Plugins returnPlugins = LHS;
 
-      for(int i = 0; i < RHS.Count; i++)
+      // Read once, so a list added to itself ends with twice its count.
+      int count = RHS.Count;
+
+      for(int i = 0; i < count; i++)
       {
-        // Adding a list to itself this way ends with twice the count, because the loop limit is
-        // read on every pass.
         returnPlugins.Add(RHS.Item(i));
       }
 
@@ -179,10 +180,10 @@ namespace BelneLia.Hydraulics.PluginsSupport
     /// Return the current Plugin based on the index requested.
     /// </summary>
     /// <param name="Index">Index of the current <b>Plugin</b>.</param>
-    /// <returns>A <b>Plugin</b> object reference at Index, or null if Index is out of range.</returns>
+    /// <returns>The <b>IPlugin</b> object reference added at Index, or null if Index is out of range.</returns>
     public IPlugin Item(int Index)
     {
-      Plugin thePlugin = null;
+      IPlugin thePlugin = null;
 
       if((Index > (List.Count - 1)) || (Index < 0))
       {
@@ -190,8 +191,7 @@ namespace BelneLia.Hydraulics.PluginsSupport
       }
       else
       {
-        // Throws InvalidCastException if Add was given some other IPlugin implementation.
-        thePlugin = (Plugin)List[Index];
+        thePlugin = (IPlugin)List[Index];
       }
       return thePlugin;
     }

@@ -8,6 +8,19 @@ namespace BelneLia.Hydraulics.PluginsSupport.Tests
   /// </summary>
   public class PluginsTests
   {
+    /// <summary>
+    /// An IPlugin that is not a Plugin, as a caller may add one.
+    /// </summary>
+    private class OtherPlugin : IPlugin
+    {
+      public string AssemblyName => null;
+      public string ClassName => "Other";
+      public string VendorName => null;
+      public string QueriedInterface => null;
+      public Object Object => null;
+      public bool IsRemotable => false;
+    }
+
     private static Plugins NewList(params IPlugin[] plugins)
     {
       // An empty search result is the way a caller gets an empty list.
@@ -44,6 +57,25 @@ namespace BelneLia.Hydraulics.PluginsSupport.Tests
       Assert.Same(list, merged);
       Assert.Equal(2, merged.PlugInCount);
       Assert.Same(first, merged.Item(1));
+    }
+
+    [Fact]
+    public void Plugins_AddedToItself_EndsWithTwiceItsCount()
+    {
+      Plugins list = NewList(new Plugin("a.dll", "A", "ISamplePlugin"), new Plugin("b.dll", "B", "ISamplePlugin"));
+
+      Plugins merged = list + list;
+
+      Assert.Equal(4, merged.PlugInCount);
+      Assert.Same(merged.Item(0), merged.Item(2));
+    }
+
+    [Fact]
+    public void Plugins_Item_ReturnsAnIPluginThatIsNotAPlugin()
+    {
+      IPlugin other = new OtherPlugin();
+
+      Assert.Same(other, NewList(other).Item(0));
     }
 
     [Fact]
