@@ -56,7 +56,7 @@ namespace BelneLia.Hydraulics.PluginsSupport.Tests
     }
 
     [Fact]
-    public void QueryInterface_FindsConcreteImplementersInEachLocation()
+    public void QueryInterface_FindsConcreteImplementersInTheLocations()
     {
       IPluginManager pluginManager = new PluginManager();
       pluginManager.AddLocation(_pluginDirectory);
