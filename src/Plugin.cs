@@ -22,7 +22,7 @@ namespace BelneLia.Hydraulics.PluginsSupport
     /// Never assigned by any constructor here, so IsRemotable always reports false.
     /// </summary>
     private bool   _isRemotable;
-    private string _solverInterfaceName; 
+    private string _queriedInterface; 
     #endregion
     #region Constructor
     /// <summary>
@@ -44,7 +44,7 @@ namespace BelneLia.Hydraulics.PluginsSupport
       _className = ClassName;
       // VendorName is only set by this constructor; the other two leave it null.
       _vendorName = VendorName;
-      _solverInterfaceName = QueriedInterface;
+      _queriedInterface = QueriedInterface;
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ namespace BelneLia.Hydraulics.PluginsSupport
       // Plugins uses this overload, so every plugin it finds has a null VendorName.
       _assemblyName = AssemblyName;
       _className = ClassName;
-      _solverInterfaceName = QueriedInterface;
+      _queriedInterface = QueriedInterface;
     }
     /// <summary>
     /// Default constructor.
@@ -134,7 +134,7 @@ namespace BelneLia.Hydraulics.PluginsSupport
     {
       get
       {
-        return _solverInterfaceName;
+        return _queriedInterface;
       }
     }
 
