@@ -72,7 +72,7 @@ namespace BelneLia.Hydraulics.PluginsSupport
     {
     }
     #endregion
-    #region Interface IPlugins Members
+    #region Interface IPlugin Members
     /// <summary>
     /// Assembly.
     /// ReadOnly: The name of the assembly.

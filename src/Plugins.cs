@@ -44,7 +44,7 @@ namespace BelneLia.Hydraulics.PluginsSupport
     /// <summary>
     /// The defined Enumerator for <b>Plugins</b> objects.
     /// </summary>
-    /// <returns>An object reference for <b>PluginsEnumerator</b>.</returns>
+    /// <returns>An object reference for <b>PluginEnumerator</b>.</returns>
     public PluginEnumerator GetEnumerator()
     {
       return new PluginEnumerator(this);
