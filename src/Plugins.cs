@@ -254,11 +254,10 @@ namespace BelneLia.Hydraulics.PluginsSupport
             List.Add(thePlugin);
           }
         }
-      }catch(Exception ex)
+      }catch(Exception)
       {
         // Any other failure, such as a type load error from GetTypes, is swallowed; whatever
         // plugins from this file had already been added remain in the list.
-        ex.ToString();
       }
     }
     #endregion
